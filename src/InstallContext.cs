@@ -1,5 +1,4 @@
 using System;
-using Melretro.SQLtoolbox.DesktopClient.Controls.ProductsPageControls;
 using System.IO;
 
 namespace Melretro.SQLtoolbox.DesktopClient

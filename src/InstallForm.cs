@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.ExceptionMessageBox;
 using System.Threading;
 using System.Windows.Forms;
-using Melretro.SQLtoolbox.DesktopClient.Controls.ProductsPageControls;
 using TracerX;
 using Melretro.SQLtoolbox.DesktopClient.Helper;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Melretro.SQLtoolbox.DesktopClient.Application;
 using Melretro.SQLtoolbox.DesktopClient.Dialogs;
 using Infragistics.Win;
 

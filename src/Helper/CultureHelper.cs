@@ -6,7 +6,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
     {
         public static string ShortDateInCurrentCulture()
         {
-            return "";
+            return CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
         }
 
         /// <summary>

@@ -147,8 +147,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
         private void linkBack_Click(object sender, EventArgs e)
         {
 
-            // This always returns to the Tools view. BackView only sets the link text.
-            app.NotifyToolsPageChangeRequest(0, ToolsPageView.Tools);
+            app.NotifyToolsPageChangeRequest(0, backView);
 
         }
 
