@@ -18,6 +18,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
 
         public ApplicationTests()
         {
+            Registry.UseNew();
             CatalogueServer.Start();
             if (this.app.GetProducts(ProductCategory.New).Count == 0)
             {

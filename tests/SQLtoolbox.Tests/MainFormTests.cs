@@ -17,7 +17,13 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
     /// </summary>
     public class MainFormTests
     {
-        private readonly MainForm form = Ui.MainForm;
+        private readonly MainForm form;
+
+        public MainFormTests()
+        {
+            Registry.UseNew();
+            this.form = Ui.MainForm;
+        }
 
         private ToolsTab ToolsTab
         {
@@ -198,9 +204,11 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         public void UpdatesTabSaysThereAreNoUpdates()
         {
             ToolGroupView group = Ui.Field<ToolGroupView>(Ui.Field<UpdatesTab>(this.form, "updatesTab"), "toolGroupUpdates");
+            Ui.Invoke(() => this.TabControl.SelectedIndex = 1);
             Assert.True(Ui.WaitUntil(() => group.Text == "0 product updates available"));
             Assert.Equal("No updates available", Ui.Invoke(() => group.EmptyText));
             Assert.Null(Ui.Invoke(() => this.TabControl.TabPages[1].Tag));
+            this.ShowTools();
         }
 
         [Fact]

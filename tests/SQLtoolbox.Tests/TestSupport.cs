@@ -84,6 +84,19 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
     }
 
     /// <summary>
+    /// Points the registry stand-in at a new, empty folder.
+    /// </summary>
+    public static class Registry
+    {
+        public static string UseNew()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "SQLtoolbox.Tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("SQLTOOLBOX_REGISTRY", folder);
+            return folder;
+        }
+    }
+
+    /// <summary>
     /// One UI thread with a message loop for all tests, and the main window, made once as
     /// Program makes it.
     /// </summary>
