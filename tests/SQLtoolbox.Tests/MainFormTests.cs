@@ -236,18 +236,23 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         {
             Type program = typeof(MainForm).Assembly.GetType("Melretro.SQLtoolbox.DesktopClient.Program");
             MethodInfo handler = program.GetMethod("ApplicationThreadException", BindingFlags.NonPublic | BindingFlags.Static);
-            Exception ex = new InvalidOperationException("test failure 4711");
+            string message = "test failure " + Guid.NewGuid();
+            Exception ex = new InvalidOperationException(message);
 
             Ui.Post(() => handler.Invoke(null, new object[] { null, new System.Threading.ThreadExceptionEventArgs(ex) }));
-            Assert.Contains("test failure 4711", Ui.CloseDialog("An unexpected error occurred"));
+            Assert.Contains(message, Ui.CloseDialog("An unexpected error occurred"));
+            Assert.True(Ui.WaitUntil(() => ReadLog().Contains("FATAL Program") && ReadLog().Contains(message)));
+        }
 
-            string log;
+        /// <summary>
+        /// The log file Program opens in the current folder.
+        /// </summary>
+        private static string ReadLog()
+        {
             using (StreamReader reader = new StreamReader(new FileStream("SQLtoolbox.tx1", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
             {
-                log = reader.ReadToEnd();
+                return reader.ReadToEnd();
             }
-            Assert.Contains("FATAL Program", log);
-            Assert.Contains("test failure 4711", log);
         }
     }
 }
