@@ -294,6 +294,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
         /// </summary>
         public void DownloadProductsInCart()
         {
+            this.StartOperation(false);
         }
 
         /// <summary>
@@ -301,6 +302,177 @@ namespace Melretro.SQLtoolbox.DesktopClient
         /// </summary>
         public void InstallProductsInCart()
         {
+            this.StartOperation(true);
+        }
+
+        /// <summary>
+        /// Sets up the cart's downloads (and installs) and runs them on a background thread.
+        /// </summary>
+        private void StartOperation(bool install)
+        {
+            List<ToolboxProduct> products;
+            lock (this.cart)
+            {
+                products = this.cart.ConvertAll(id => new ToolboxProduct(id));
+            }
+            InstallSettings settings = new InstallSettings(products);
+            if (install && !UACHelper.HandleUAC(this.MainForm, "Installing tools needs administrator rights. SQLtoolbox will restart as an administrator."))
+            {
+                settings.SetInstallPhase(InstallPhase.InstallCanceled);
+                this.FinishOperation(settings);
+                return;
+            }
+
+            settings.DownloadPath = ConfigurationManager.AppSettings["DownloadPath"];
+            settings.InstallPath = install ? ConfigurationManager.AppSettings["InstallPath"] : String.Empty;
+            try
+            {
+                settings.CpuFamily = WmiHelper.GetWindowsCpuFamily(Environment.MachineName);
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Failed to read the CPU family; x86 is kept.", ex);
+            }
+
+            this.installing = install;
+            this.downloading = !install;
+            settings.DownloadThread = ThreadHelper.StartBackground("@" + (install ? "Install" : "Download"), () => this.RunOperation(settings));
+        }
+
+        /// <summary>
+        /// Downloads every product, then, for an install, installs those downloaded.
+        /// </summary>
+        private void RunOperation(InstallSettings settings)
+        {
+            foreach (int productId in settings.ProductIds)
+            {
+                this.Download(settings, settings[productId]);
+            }
+            if (!String.IsNullOrEmpty(settings.InstallPath) && settings.AtLeastOneNonError)
+            {
+                foreach (int productId in settings.ProductIds)
+                {
+                    InstallInfo info = settings[productId];
+                    if (info.Phase == InstallPhase.DownloadComplete && !info.Product.IsDownloadOnly)
+                    {
+                        this.Install(settings, info);
+                    }
+                }
+            }
+            this.FinishOperation(settings);
+        }
+
+        /// <summary>
+        /// Downloads the product's package into the download path, with its progress.
+        /// </summary>
+        private void Download(InstallSettings settings, InstallInfo info)
+        {
+            info.Phase = InstallPhase.Downloading;
+            info.Progress = 0;
+            this.RaiseStatus(info);
+            try
+            {
+                string url = info.GetMsiUrl(settings.CpuFamily);
+                Directory.CreateDirectory(settings.DownloadPath);
+                info.LocalMsiFilename = Path.Combine(settings.DownloadPath, Path.GetFileName(new Uri(url).LocalPath));
+                using (WebResponse response = WebRequest.Create(url).GetResponse())
+                using (Stream input = response.GetResponseStream())
+                using (Stream output = File.Create(info.LocalMsiFilename))
+                {
+                    byte[] buffer = new byte[8192];
+                    long done = 0;
+                    int read;
+                    while ((read = input.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        output.Write(buffer, 0, read);
+                        done += read;
+                        if (response.ContentLength > 0)
+                        {
+                            info.Progress = (int)(done * 100 / response.ContentLength);
+                            this.RaiseStatus(info);
+                        }
+                    }
+                }
+                info.Progress = 100;
+                info.Phase = InstallPhase.DownloadComplete;
+            }
+            catch (Exception ex)
+            {
+                Log.Error(String.Format("Failed to download {0}.", info.Product.ProductName), ex);
+                info.Phase = InstallPhase.Error;
+                info.Exception = ex;
+            }
+            this.RaiseStatus(info);
+        }
+
+        /// <summary>
+        /// Installs a downloaded product through Windows Installer; a completed install records
+        /// its version.
+        /// </summary>
+        private void Install(InstallSettings settings, InstallInfo info)
+        {
+            info.Phase = InstallPhase.Installing;
+            info.Progress = 0;
+            info.ProgressText = String.Empty;
+            this.RaiseStatus(info);
+            InstallContext context = new InstallContext();
+            context.Settings = settings;
+            context.ProductId = info.Product.ID;
+            try
+            {
+                uint result = new MsiInstaller(context, () => this.RaiseStatus(info)).Install();
+                if (result == MsiInstaller.ResultSuccess)
+                {
+                    info.Phase = InstallPhase.InstallComplete;
+                    info.Progress = 100;
+                    RegistryHelper.SetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, ProductsRegistryPath, info.Product.ID.ToString(), info.Product.Version.ToString());
+                }
+                else if (result == MsiInstaller.ResultUserExit)
+                {
+                    info.Phase = InstallPhase.InstallCanceled;
+                }
+                else
+                {
+                    throw new InvalidOperationException(String.Format("Windows Installer ended with result code {0}.", result));
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(String.Format("Failed to install {0}.", info.Product.ProductName), ex);
+                info.Phase = InstallPhase.Error;
+                info.Exception = ex;
+            }
+            this.RaiseStatus(info);
+        }
+
+        /// <summary>
+        /// Ends an operation: the flags go down before its last events, so the windows enable
+        /// their buttons again; products that did not fail leave the cart.
+        /// </summary>
+        private void FinishOperation(InstallSettings settings)
+        {
+            this.installing = false;
+            this.downloading = false;
+            foreach (int productId in settings.ProductIds)
+            {
+                InstallInfo info = settings[productId];
+                this.RaiseStatus(info);
+                Raise(this.OnInstallCompleted, info.Clone());
+                if (info.Phase != InstallPhase.Error)
+                {
+                    this.RemoveProductFromCart(productId);
+                }
+            }
+            if (!String.IsNullOrEmpty(settings.InstallPath))
+            {
+                Raise(this.OnLocalInstalledStateChanged, EventArgs.Empty);
+            }
+            Raise(this.OnInstallCompleted, (InstallInfo)null);
+        }
+
+        private void RaiseStatus(InstallInfo info)
+        {
+            Raise(this.OnInstallStatusChanged, info.Clone());
         }
 
         #endregion

@@ -125,7 +125,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
             }
             e.Graphics.DrawRectangle(Pens.Gray, bounds);
             TextRenderer.DrawText(e.Graphics, text, this.Font, bounds, this.isError ? Color.DarkRed : Color.Black,
-                TextFormatFlags.VerticalCenter | TextFormatFlags.HorizontalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+                TextFormatFlags.VerticalCenter | (this.isError ? TextFormatFlags.Left : TextFormatFlags.HorizontalCenter) | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
         }
 
         private void InstallProgressControl_Click(object sender, EventArgs e)

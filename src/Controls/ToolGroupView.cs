@@ -112,12 +112,13 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
                 shown.Add(tile);
             }
 
+            // A removed tile is not disposed: it still takes the application's events, which may
+            // come from another thread at any moment and are invoked on its handle.
             foreach (SmallProductView tile in this.tiles)
             {
                 if (!shown.Contains(tile))
                 {
                     this.Controls.Remove(tile);
-                    tile.Dispose();
                 }
             }
             this.tiles = shown;

@@ -75,6 +75,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         [Fact]
         public void CartRaisesOneEventPerChangedProduct()
         {
+            Ui.Invoke(() => this.app.ClearCart());
             List<string> changes = new List<string>();
             EventHandler<ProductCartStateChangeArgs> record = (sender, e) => changes.Add(e.ProductId + ":" + e.InCart);
             this.app.OnCartChanged += record;
