@@ -43,6 +43,8 @@ namespace Melretro.SQLtoolbox.DesktopClient
         private readonly List<int> cart = new List<int>();
         private readonly Dictionary<string, ImageCacheData> imageCache = new Dictionary<string, ImageCacheData>();
 
+        private readonly string downloadPath;
+        private readonly string installPath;
         private volatile bool installing;
         private volatile bool downloading;
 
@@ -66,6 +68,8 @@ namespace Melretro.SQLtoolbox.DesktopClient
         {
             this.BaseURL = ConfigurationManager.AppSettings["BaseURL"];
             this.PurchaseURL = ConfigurationManager.AppSettings["PurchaseURL"];
+            this.downloadPath = ConfigurationManager.AppSettings["DownloadPath"];
+            this.installPath = ConfigurationManager.AppSettings["InstallPath"];
         }
 
         /// <summary>
@@ -323,8 +327,8 @@ namespace Melretro.SQLtoolbox.DesktopClient
                 return;
             }
 
-            settings.DownloadPath = ConfigurationManager.AppSettings["DownloadPath"];
-            settings.InstallPath = install ? ConfigurationManager.AppSettings["InstallPath"] : String.Empty;
+            settings.DownloadPath = this.downloadPath;
+            settings.InstallPath = install ? this.installPath : String.Empty;
             try
             {
                 settings.CpuFamily = WmiHelper.GetWindowsCpuFamily(Environment.MachineName);

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
+using System.Windows.Forms;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Melretro.SQLtoolbox.DesktopClient.Controls;
@@ -22,15 +22,18 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
     {
         private readonly MainForm form;
         private readonly string registry;
-        private readonly string downloads = ConfigurationManager.AppSettings["DownloadPath"];
-        private readonly string tools = ConfigurationManager.AppSettings["InstallPath"];
+        /// <summary>
+        /// The folders the application read from App.config at its start.
+        /// </summary>
+        private static readonly string downloads = Ui.Field<string>(Ui.App, "downloadPath");
+        private static readonly string tools = Ui.Field<string>(Ui.App, "installPath");
 
         public InstallTests()
         {
             this.registry = Registry.UseNew();
             this.form = Ui.MainForm;
             Ui.App.RefreshMetadata();
-            foreach (string folder in new[] { this.downloads, this.tools })
+            foreach (string folder in new[] { downloads, tools })
             {
                 if (Directory.Exists(folder))
                 {
@@ -107,9 +110,9 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
                 Assert.Equal(InstallPhase.DownloadComplete, Last(statuses, id).Phase);
                 Assert.Equal(100, Last(statuses, id).Progress);
             }
-            Assert.True(File.Exists(Path.Combine(this.downloads, "sqlformatter.msi")));
-            Assert.True(File.Exists(Path.Combine(this.downloads, "scriptpackager.msi")));
-            Assert.False(Directory.Exists(this.tools));
+            Assert.True(File.Exists(Path.Combine(downloads, "sqlformatter.msi")));
+            Assert.True(File.Exists(Path.Combine(downloads, "scriptpackager.msi")));
+            Assert.False(Directory.Exists(tools));
             Assert.True(Ui.Invoke(() => !Ui.Field<UltraCheckEditor>(first, "cbTitle").Checked && other.Enabled));
         }
 
@@ -134,7 +137,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
             Assert.Equal(new[] { "", "Working", "Creating folders", "Copying files", "Updating component registration", "Registering product" }, steps);
             Assert.True(this.Registered("Melretro SQL Formatter"));
             Assert.Equal("1.2.0.0", RegistryHelper.GetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\SQLtoolbox\Products", "1"));
-            Assert.True(File.Exists(Path.Combine(this.tools, "sqlformatter.exe")));
+            Assert.True(File.Exists(Path.Combine(tools, "sqlformatter.exe")));
             Assert.True(stateChanged);
             Assert.Equal(ProductCategory.Installed, new ToolboxProduct(1).ProductCategory);
             Assert.True(Ui.WaitUntil(() => Ui.Field<List<SmallProductView>>(Ui.Field<ToolGroupView>(Ui.Field<ToolsTab>(this.form, "toolsTab"), "toolGroupInstalled"), "tiles").Any(t => t.ProductId == 1)));
@@ -160,7 +163,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
             List<InstallInfo> statuses = this.Run(() => Ui.App.InstallProductsInCart(), 3);
             Assert.Equal(InstallPhase.DownloadComplete, Last(statuses, 3).Phase);
             Assert.DoesNotContain(statuses, s => s.Phase == InstallPhase.Installing);
-            Assert.True(File.Exists(Path.Combine(this.downloads, "queryplanviewer.msi")));
+            Assert.True(File.Exists(Path.Combine(downloads, "queryplanviewer.msi")));
             Assert.False(this.Registered("Query Plan Viewer"));
         }
 
@@ -196,21 +199,22 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         public void CancelledRightsWarningInstallsNothing()
         {
             SmallProductView tile = this.Tile("toolGroupNew", 2);
-            List<InstallInfo> statuses;
+            ManualResetEvent closed = new ManualResetEvent(false);
+            // The rights warning shows only to a user who is not an administrator: the test runs
+            // as one until the warning is up.
             seteuid(65534);
-            try
+            new Thread(() =>
             {
-                ManualResetEvent closed = new ManualResetEvent(false);
-                new Thread(() => { Ui.CloseDialog("administrator rights"); closed.Set(); }).Start();
-                statuses = this.Run(() => Ui.App.InstallProductsInCart(), 2);
-                Assert.True(closed.WaitOne(10000));
-            }
-            finally
-            {
+                Form dialog = null;
+                Ui.WaitUntil(() => (dialog = Ui.FindDialog("administrator rights")) != null);
                 seteuid(0);
-            }
+                Ui.Invoke(() => dialog.Close());
+                closed.Set();
+            }).Start();
+            List<InstallInfo> statuses = this.Run(() => Ui.App.InstallProductsInCart(), 2);
+            Assert.True(closed.WaitOne(10000));
             Assert.Equal(InstallPhase.InstallCanceled, Last(statuses, 2).Phase);
-            Assert.False(Directory.Exists(this.downloads));
+            Assert.False(Directory.Exists(downloads));
             Assert.False(Ui.Invoke(() => Ui.Field<UltraCheckEditor>(tile, "cbTitle").Checked));
         }
 
