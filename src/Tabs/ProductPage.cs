@@ -37,6 +37,8 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
             set
             {
                 product.ID = value;
+                installInfo = null;
+                UpdateProgress();
                 // The callerid is the key prefix for image requests, and screenshot keys add
                 // ":index" to it. Setting it with the ID keeps callbacks tied to this product.
                 callerid = "ProductPage" + value;

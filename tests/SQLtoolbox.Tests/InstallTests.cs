@@ -233,6 +233,22 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         }
 
         [Fact]
+        public void ProductPageOfAnotherToolShowsNoProgressOfTheLast()
+        {
+            Ui.Invoke(() => Ui.App.NotifyToolsPageChangeRequest(3, ToolsPageView.ProductPage));
+            ProductPage page = Ui.Field<ProductPage>(this.form, "productPage");
+            InstallProgressControl bar = Ui.Field<InstallProgressControl>(page, "progressBar");
+            this.Run(() => Ui.Call(page, "btnDownload_Click", null, EventArgs.Empty));
+            Assert.True(Ui.WaitUntil(() => bar.Visible && bar.MyText == "Download Complete"));
+
+            Ui.Invoke(() => Ui.App.NotifyToolsPageChangeRequest(0, ToolsPageView.Tools));
+            Ui.Invoke(() => Ui.App.NotifyToolsPageChangeRequest(4, ToolsPageView.ProductPage));
+            Assert.True(Ui.WaitUntil(() => page.Visible && Ui.Field<Label>(page, "lblProductName").Text == "Index Advisor"));
+            Assert.True(Ui.Invoke(() => Ui.Field<Label>(page, "lblInstallSize").Visible && !bar.Visible));
+            Ui.App.NotifyToolsPageChangeRequest(0, ToolsPageView.Tools);
+        }
+
+        [Fact]
         public void HandlerReadsInstallerMessagesIntoTheContext()
         {
             InstallSettings settings = new InstallSettings(new[] { new ToolboxProduct(1) });
