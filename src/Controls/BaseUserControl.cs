@@ -15,20 +15,44 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
 
         #endregion
 
+        #region Properties
+
+        /// <summary>
+        /// The nearest of the control and its parents that has a handle, on whose thread the
+        /// control's updates run, as Windows Forms marshals for a control without a handle; null
+        /// while none has one.
+        /// </summary>
+        private Control MarshalingControl
+        {
+            get
+            {
+                Control control = this;
+                while (control != null && !control.IsHandleCreated)
+                {
+                    control = control.Parent;
+                }
+                return control;
+            }
+        }
+
+        #endregion
+
         #region Protected methods
 
         /// <summary>
-        /// Runs the update on the UI thread; does nothing before the control's handle exists.
+        /// Runs the update on the UI thread; does nothing while neither the control nor any of
+        /// its parents has a handle.
         /// </summary>
         protected void InvokeUpdate(MethodInvoker update)
         {
-            if (!this.IsHandleCreated || this.IsDisposed)
+            Control marshaling = this.MarshalingControl;
+            if (marshaling == null || this.IsDisposed)
             {
                 return;
             }
-            if (this.InvokeRequired)
+            if (marshaling.InvokeRequired)
             {
-                this.BeginInvoke(update);
+                marshaling.BeginInvoke(update);
             }
             else
             {
@@ -37,17 +61,19 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
         }
 
         /// <summary>
-        /// Runs an image callback on the UI thread; does nothing before the control's handle exists.
+        /// Runs an image callback on the UI thread; does nothing while neither the control nor
+        /// any of its parents has a handle.
         /// </summary>
         protected void InvokeImageCallback(ImageCacheCallback callback, string callerid, Image image)
         {
-            if (!this.IsHandleCreated || this.IsDisposed)
+            Control marshaling = this.MarshalingControl;
+            if (marshaling == null || this.IsDisposed)
             {
                 return;
             }
-            if (this.InvokeRequired)
+            if (marshaling.InvokeRequired)
             {
-                this.BeginInvoke(callback, callerid, image);
+                marshaling.BeginInvoke(callback, callerid, image);
             }
             else
             {

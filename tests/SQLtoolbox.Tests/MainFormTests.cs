@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Melretro.SQLtoolbox.DesktopClient.Controls;
+using Melretro.SQLtoolbox.DesktopClient.Helper;
 using Melretro.SQLtoolbox.DesktopClient.Tabs;
 using Xunit;
 
@@ -209,6 +210,35 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
             Assert.Equal("No updates available", Ui.Invoke(() => group.EmptyText));
             Assert.Null(Ui.Invoke(() => this.TabControl.TabPages[1].Tag));
             this.ShowTools();
+        }
+
+        [Fact]
+        public void ToolTickedBeforeTheUpdatesTabShowsIsTickedThere()
+        {
+            RegistryHelper.SetStringValue(RegistryHelper.RegRoot.HKEY_LOCAL_MACHINE, @"Software\Microsoft\Windows\CurrentVersion\Uninstall\Melretro Script Packager", "DisplayName", "Melretro Script Packager");
+            RegistryHelper.SetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\SQLtoolbox\Products", "6", "0.9.0.0");
+            MainForm fresh = Ui.Invoke(() => new MainForm());
+            try
+            {
+                Ui.Invoke(() => fresh.Show());
+                SmallProductView tile = null;
+                Assert.True(Ui.WaitUntil(() => (tile = this.Tiles(Ui.Field<ToolsTab>(fresh, "toolsTab"), "toolGroupInstalled").SingleOrDefault(t => t.ProductId == 6)) != null));
+                Ui.Invoke(() => Ui.Field<UltraCheckEditor>(tile, "cbTitle").Checked = true);
+
+                Ui.Invoke(() => Ui.Field<BadgeTabControl>(fresh, "tabControl").SelectedIndex = 1);
+                UltraCheckEditor box = null;
+                Assert.True(Ui.WaitUntil(() => (box = this.Tiles(Ui.Field<UpdatesTab>(fresh, "updatesTab"), "toolGroupUpdates").Select(t => Ui.Field<UltraCheckEditor>(t, "cbTitle")).SingleOrDefault()) != null));
+                Assert.True(Ui.Invoke(() => box.Checked));
+                Assert.Equal("Selected", Ui.Invoke(() => box.Text));
+            }
+            finally
+            {
+                Ui.Invoke(() => Ui.App.ClearCart());
+                Ui.Invoke(() => fresh.Hide());
+                Ui.App.MainForm = this.form;
+                Registry.UseNew();
+                Ui.App.RefreshMetadata();
+            }
         }
 
         [Fact]
