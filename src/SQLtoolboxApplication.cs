@@ -326,6 +326,12 @@ namespace Melretro.SQLtoolbox.DesktopClient
                 this.FinishOperation(settings);
                 return;
             }
+            if (install && this.MainForm.IsDisposed)
+            {
+                // HandleUAC closed the window and started a copy as an administrator, which
+                // takes over; this copy ends.
+                return;
+            }
 
             settings.DownloadPath = this.downloadPath;
             settings.InstallPath = install ? this.installPath : String.Empty;
