@@ -5,7 +5,9 @@
  * The registry stand-in keeps its data under one folder: $SQLTOOLBOX_REGISTRY,
  * or $HOME/.sqltoolbox/registry when that is unset. A key is a folder, e.g.
  * <registry>/HKEY_LOCAL_MACHINE/Software/Microsoft; a REG_SZ value is a file in
- * it holding exactly the value's bytes.
+ * it holding exactly the value's bytes. A value is written to a temporary file
+ * in its key's folder and renamed over the value's file, so a reader finds the
+ * old value or the new one, never a part.
  */
 #ifndef SQLTOOLBOX_REGISTRY_PATH_H
 #define SQLTOOLBOX_REGISTRY_PATH_H
@@ -16,6 +18,7 @@
 #include <string.h>
 #include <sys/stat.h>
 #include <sys/types.h>
+#include <unistd.h>
 
 #define PATH_SIZE 4096
 
@@ -56,16 +59,30 @@ static int make_folders(const char *path)
     return 0;
 }
 
-/* Replaces the file at path with len bytes of data. Returns 0 or -1. */
+/* Numbers this process's temporary files, so that threads writing at once
+ * don't share one. */
+static unsigned int temp_count;
+
+/* Replaces the file at path with len bytes of data, through a temporary file
+ * beside it. Returns 0 or -1. */
 static int write_file(const char *path, const void *data, size_t len)
 {
-    FILE *f = fopen(path, "wb");
+    char temp[PATH_SIZE + 32];
+    FILE *f;
+
+    snprintf(temp, sizeof temp, "%s.%d.%u.tmp", path, (int)getpid(), __sync_fetch_and_add(&temp_count, 1));
+    f = fopen(temp, "wb");
     if (f == NULL)
     {
         return -1;
     }
     fwrite(data, 1, len, f);
-    return fclose(f) == 0 ? 0 : -1;
+    if (fclose(f) != 0 || rename(temp, path) != 0)
+    {
+        remove(temp);
+        return -1;
+    }
+    return 0;
 }
 
 #endif
