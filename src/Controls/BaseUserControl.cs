@@ -66,19 +66,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
         /// </summary>
         protected void InvokeImageCallback(ImageCacheCallback callback, string callerid, Image image)
         {
-            Control marshaling = this.MarshalingControl;
-            if (marshaling == null || this.IsDisposed)
-            {
-                return;
-            }
-            if (marshaling.InvokeRequired)
-            {
-                marshaling.BeginInvoke(callback, callerid, image);
-            }
-            else
-            {
-                callback(callerid, image);
-            }
+            this.InvokeUpdate(() => callback(callerid, image));
         }
 
         /// <summary>
