@@ -6,8 +6,8 @@
  * or $HOME/.sqltoolbox/registry when that is unset. A key is a folder, e.g.
  * <registry>/HKEY_LOCAL_MACHINE/Software/Microsoft; a REG_SZ value is a file in
  * it holding exactly the value's bytes. A value is written to a temporary file
- * in its key's folder and renamed over the value's file, so a reader finds the
- * old value or the new one, never a part.
+ * in its key's folder and renamed over the value's file, so the value's file
+ * holds the old value or the new one, never a part.
  */
 #ifndef SQLTOOLBOX_REGISTRY_PATH_H
 #define SQLTOOLBOX_REGISTRY_PATH_H
