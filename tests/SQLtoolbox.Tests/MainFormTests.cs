@@ -223,6 +223,8 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
                 Ui.Invoke(() => fresh.Show());
                 SmallProductView tile = null;
                 Assert.True(Ui.WaitUntil(() => (tile = this.Tiles(Ui.Field<ToolsTab>(fresh, "toolsTab"), "toolGroupInstalled").SingleOrDefault(t => t.ProductId == 6)) != null));
+                // The window's own refresh fills the hidden Updates tab; tick only once it has.
+                Assert.True(Ui.WaitUntil(() => this.Tiles(Ui.Field<UpdatesTab>(fresh, "updatesTab"), "toolGroupUpdates").Count == 1));
                 Ui.Invoke(() => Ui.Field<UltraCheckEditor>(tile, "cbTitle").Checked = true);
 
                 Ui.Invoke(() => Ui.Field<BadgeTabControl>(fresh, "tabControl").SelectedIndex = 1);
