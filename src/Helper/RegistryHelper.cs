@@ -173,6 +173,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
 
                 string value = GetStringValue(key, name);
                 RegCloseKey(key);
+                key = 0;
 
                 return value;
             }
@@ -207,6 +208,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
 
                 SetStringValue(key, name, value);
                 RegCloseKey(key);
+                key = 0;
             }
             catch (Exception e)
             {
@@ -235,6 +237,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
                 }
 
                 RegDeleteValue(key, name);
+                RegCloseKey(key);
 
                 if (OpenKey(root, path, out key))
                 {
@@ -338,6 +341,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             if (result64 == 0)
             {
                 key = key32;
+                if (key64 != 0)
+                {
+                    RegCloseKey(key64);
+                }
                 return true;
             }
             else
@@ -366,7 +373,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             int result = RegQueryValueEx(key, name, 0, out type, null, ref size);
 
             // return if type is not SZ or call not succeeded or no data
-            if (result != 0 || type != 1)
+            if (result != 0 || type != 1 || size == 0)
             {
                 return String.Empty;
             }
@@ -378,19 +385,16 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
                 result = RegQueryValueEx(key, name, 0, out type, p, ref size);
             }
 
-            // convert bytes to chars
-            str = new char[size];
-            for (int i = 0; i < size; i++)
-            {
-                str[i] = (char)bytes[i];
-            }
+            // convert bytes to chars; the size counts the terminating null
+            str = Encoding.Default.GetChars(bytes, 0, (int)size);
 
-            return new string(str);
+            return new string(str).TrimEnd('\0');
         }
 
         private static void SetStringValue(uint key, string name, string value)
         {
-            int result = RegSetValueEx(key, name, 0, (int)RegType.REG_SZ, ASCIIEncoding.ASCII.GetBytes(value), value.Length);
+            byte[] data = Encoding.Default.GetBytes(value + "\0");
+            int result = RegSetValueEx(key, name, 0, (int)RegType.REG_SZ, data, data.Length);
         }
 
         /// <summary>

@@ -28,8 +28,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         public void StringValuesRoundTripAndMissingOnesReadEmpty()
         {
             RegistryHelper.SetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\Test", "Version", "1.2.0.0");
-            Assert.Equal("1.2.0.0", File.ReadAllText(Path.Combine(this.folder, "HKEY_CURRENT_USER", "Software", "Melretro", "Test", "Version")));
+            Assert.Equal("1.2.0.0\0", File.ReadAllText(Path.Combine(this.folder, "HKEY_CURRENT_USER", "Software", "Melretro", "Test", "Version")));
             Assert.Equal("1.2.0.0", RegistryHelper.GetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\Test", "Version"));
+            RegistryHelper.SetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\Test", "Owner", "Zoë Müller");
+            Assert.Equal("Zoë Müller", RegistryHelper.GetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\Test", "Owner"));
             Assert.Equal("", RegistryHelper.GetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\Test", "Other"));
             Assert.Equal("", RegistryHelper.GetStringValue(RegistryHelper.RegRoot.HKEY_CURRENT_USER, @"Software\Melretro\None", "Version"));
 
