@@ -55,8 +55,9 @@ namespace Melretro.SQLtoolbox.DesktopClient
             // entry is dropped.
             if (true == dict.ContainsKey(newkey))
             {
-                dict[newkey] = dict[oldkey];
+                T moved = dict[oldkey];
                 dict.Remove(oldkey);
+                dict[newkey] = moved;
                 return;
             }
             T value = dict[oldkey];

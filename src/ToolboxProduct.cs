@@ -558,7 +558,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
         }
 
         /// <summary>
-        /// Helper method that returns http: URLs unchanged and prefixes any other URL with the base URL.
+        /// Helper method that returns http: and https: URLs unchanged and prefixes any other URL with the base URL.
         /// </summary>
         /// <param name="rawUrl">Raw URL text.</param>
         /// <returns>Returns the complete URL, or an empty string if none was given.</returns>
@@ -568,9 +568,9 @@ namespace Melretro.SQLtoolbox.DesktopClient
             // treat as absent.
             if (String.IsNullOrEmpty(rawUrl)) { return String.Empty; }
             
-            // Only the "http:" prefix counts as absolute and the check is case-sensitive; any
-            // other text is treated as relative.
-            if (rawUrl.StartsWith("http:"))
+            // The "http:" and "https:" prefixes count as absolute, in any case; any other text is
+            // treated as relative.
+            if (rawUrl.StartsWith("http:", StringComparison.OrdinalIgnoreCase) || rawUrl.StartsWith("https:", StringComparison.OrdinalIgnoreCase))
             {
                 return rawUrl;
             }

@@ -37,6 +37,14 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         }
 
         [Fact]
+        public void RenamingAKeyToItselfKeepsItsValue()
+        {
+            Dictionary<string, string> metadata = new Dictionary<string, string> { { "appdata.version.1", "1.0" } };
+            DictionaryHelper.RenameKey(metadata, "appdata.version.1", "appdata.version.1");
+            Assert.Equal("1.0", metadata["appdata.version.1"]);
+        }
+
+        [Fact]
         public void ProductKeysReadListsByOrdinalAndTheOneItemListWithoutIt()
         {
             ToolboxProduct product = new ToolboxProduct(1);
@@ -61,6 +69,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
             Assert.Equal(this.app.BaseURL + "/screenshots/1-2.png", product.ScreenshotURLs[1]);
             Assert.Equal("http://localhost:8000/docs/sqlformatter.html", product.DocLinkTextURL);
             Assert.Equal(String.Empty, new ToolboxProduct(1).VideoURL);
+            Assert.Equal("https://localhost/videos/indexadvisor.html", new ToolboxProduct(4).VideoURL);
         }
 
         [Fact]
