@@ -345,6 +345,9 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
 				{
 					components.Dispose();
 				}
+				app.OnCartChanged -= new EventHandler<ProductCartStateChangeArgs>(Application_OnCartChanged);
+				app.OnInstallStatusChanged -= new EventHandler<InstallInfo>(Application_OnInstallStatusChanged);
+				app.OnInstallCompleted -= new EventHandler<InstallInfo>(Application_OnInstallCompleted);
 			}
 			base.Dispose( disposing );
 		}

@@ -120,6 +120,18 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tests
         }
 
         [Fact]
+        public void DisposedTileLeavesTheApplicationsEvents()
+        {
+            SmallProductView tile = Ui.Invoke(() => new SmallProductView { ProductId = 3 });
+            Ui.Invoke(() => tile.Dispose());
+            foreach (string name in new[] { "OnCartChanged", "OnInstallStatusChanged", "OnInstallCompleted" })
+            {
+                Delegate handlers = (Delegate)typeof(SQLtoolboxApplication).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Ui.App);
+                Assert.DoesNotContain(handlers.GetInvocationList(), handler => handler.Target == tile);
+            }
+        }
+
+        [Fact]
         public void TickingATilePutsTheToolInTheCart()
         {
             this.ShowTools();
