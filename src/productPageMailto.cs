@@ -47,12 +47,16 @@ namespace Melretro.SQLtoolbox.DesktopClient
 			if (!string.IsNullOrEmpty(product.MailToBody))
 				mailbody = product.MailToBody;
 
-			// a few manual edits because the UrlEncode method doesn't handle CR/LF nicely
-			string[] escapestrings = { "%", "\r\n" };
+			// a few manual edits because the UrlEncode method doesn't handle CR/LF nicely; "&",
+			// "#" and "?" would otherwise end the subject or body early
+			string[] escapestrings = { "%", "\r\n", "&", "#", "?" };
 			// "%" must be escaped before CR/LF. Otherwise "\r\n" would first become "%0d%0a", and
 			// that "%" would then be turned into "%25", giving "%250d%250a".
 			foreach (string s in escapestrings)
+			{
+				mailsubject = mailsubject.Replace(s, HttpUtility.UrlEncode(s));
 				mailbody = mailbody.Replace(s, HttpUtility.UrlEncode(s));
+			}
 
 			// The recipient is left blank so the mail client asks the user whom to send it to.
 			string mailto = string.Format("mailto:{0}?subject={1}&body={2}",
