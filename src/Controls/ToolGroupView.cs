@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace Melretro.SQLtoolbox.DesktopClient.Controls
 {
     /// <summary>
-    /// A titled group of product tiles in rows of three, with buttons that install or download
-    /// the products in the cart.
+    /// A titled group of product tiles in rows of three (of two at other than 96 DPI), with
+    /// buttons that install or download the products in the cart.
     /// </summary>
     public class ToolGroupView : BaseUserControl
     {
@@ -15,9 +15,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
 
         private const int TileLeft = 8;
         private const int TileTop = 40;
-        private const int TileColumns = 3;
         private const int TileColumnWidth = 289;
-        private const int TileRowHeight = 90;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label lblTitle;
@@ -92,6 +90,16 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
         /// </summary>
         public void SetProducts(List<ToolboxProduct> products)
         {
+            // Exactly 96 DPI gives rows of three, 90px apart, and any other DPI rows of two, 120px
+            // apart, as ToolsTab and UpdatesTab size the group.
+            float dpiX;
+            using (System.Drawing.Graphics g = this.CreateGraphics())
+            {
+                dpiX = g.DpiX;
+            }
+            int columns = dpiX == 96 ? 3 : 2;
+            int rowHeight = dpiX == 96 ? 90 : 120;
+
             List<SmallProductView> shown = new List<SmallProductView>();
             foreach (ToolboxProduct product in products)
             {
@@ -107,8 +115,8 @@ namespace Melretro.SQLtoolbox.DesktopClient.Controls
                     tile.Refresh();
                 }
                 tile.Location = new System.Drawing.Point(
-                    TileLeft + (shown.Count % TileColumns) * TileColumnWidth,
-                    TileTop + (shown.Count / TileColumns) * TileRowHeight);
+                    TileLeft + (shown.Count % columns) * TileColumnWidth,
+                    TileTop + (shown.Count / columns) * rowHeight);
                 shown.Add(tile);
             }
 

@@ -73,12 +73,13 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
             {                
                 widthOffset = 160;
             }
+            // As in ToolsTab, exactly 96 DPI gives 3 columns and any other DPI gives 2.
+            double columnCount = dpiX == 96 ? 3 : 2;
             int heightOffset = dpiX == 96 ? 90 : 120;
             int initialHeight = dpiX == 96 ? 140 : 160;
 
-            // Here the divisor is always 3.0, whatever the DPI. Example: 4 updates is ceil(4/3)=2
-            // rows, so 140+90=230px at 96 DPI.
-            int rows = (int)Math.Ceiling(outdatedProducts.Count / 3.0);            
+            // Example: 4 updates is ceil(4/3)=2 rows, so 140+90=230px at 96 DPI.
+            int rows = (int)Math.Ceiling(outdatedProducts.Count / columnCount);            
             // With no updates, rows is 0, and rows-1 would take away a row below the initial
             // height, so the empty group keeps initialHeight instead.
             if (outdatedProducts.Count == 0)
