@@ -158,8 +158,9 @@ namespace Melretro.SQLtoolbox.DesktopClient
                 // we will specify a standard border in the Paint event
                 int HTCLIENT = 1;
                 // The Point(int) constructor takes X from the low 16 bits and Y from the high 16
-                // bits of the packed screen position.
-                int xy = m.LParam.ToInt32();
+                // bits of the packed screen position. In a 64-bit process the packed value can lie
+                // outside the int range, so only its low 32 bits are taken.
+                int xy = unchecked((int)m.LParam.ToInt64());
                 Point client = this.PointToClient(new Point(xy));
                 if (ClientRectangle.Contains(client))
                     m.Result = new IntPtr(HTCLIENT);
@@ -180,6 +181,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
                     SelectedIndex = i;
                 }
             }
+            base.OnMouseUp(e);
         }
 
         /// <summary>
@@ -380,6 +382,8 @@ namespace Melretro.SQLtoolbox.DesktopClient
                 badgeFont,
                 Brushes.White,
                 puu.X + 4, puu.Y + 2);
+            badgeImage.Dispose();
+            badgeFont.Dispose();
         }
 
         /// <summary>
