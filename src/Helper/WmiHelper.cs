@@ -25,12 +25,12 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             // query propagate unchanged.
             try
             {
-                ManagementObjectSearcher win32Environment =
+                using (ManagementObjectSearcher win32Environment =
                     new ManagementObjectSearcher
                         (String.Format(@"\\{0}\root\CimV2", hostname),
-                        "select VariableValue from Win32_Environment WHERE Name = 'PROCESSOR_ARCHITECTURE' AND UserName = '<SYSTEM>'");
-
-                foreach (ManagementObject envVar in win32Environment.Get())
+                        "select VariableValue from Win32_Environment WHERE Name = 'PROCESSOR_ARCHITECTURE' AND UserName = '<SYSTEM>'"))
+                using (ManagementObjectCollection environment = win32Environment.Get())
+                foreach (ManagementObject envVar in environment)
                 {
                     object value = envVar["VariableValue"];
                     string architecture = value == null ? String.Empty : value.ToString();

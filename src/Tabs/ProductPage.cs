@@ -231,6 +231,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
             // The description is rebuilt from scratch on each update. Suspending layout stops the
             // panel from reflowing once per added label.
             flowLayoutPanel1.SuspendLayout();
+            for (int i = flowLayoutPanel1.Controls.Count - 1; i >= 0; i--)
+            {
+                flowLayoutPanel1.Controls[i].Dispose();
+            }
             flowLayoutPanel1.Controls.Clear();
 
             AddAppDescriptionText(product.DescriptionLong);
@@ -275,7 +279,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
         /// </summary>
         void UpdateProgress()
         {
-            progressBar.InstallInfo = this.installInfo;
+            // Status events may replace the field from another thread meanwhile, so one read of
+            // it is used throughout.
+            InstallInfo installInfo = this.installInfo;
+            progressBar.InstallInfo = installInfo;
 
             // A null installInfo or the Ready phase means nothing is in progress, so the size
             // label shows again in the spot the progress bar uses.
