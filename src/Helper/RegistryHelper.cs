@@ -275,41 +275,41 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
         {
             key = 0;
 
-            uint key64 = 0;
             uint key32 = 0;
+            uint key64 = 0;
 
-            var sam = (uint)(isReadOnly ? RegSAM.Read : RegSAM.AllAccess);
-            RegSAM regsam64 = RegSAM.WOW64_32Key | (RegSAM)sam;
+            RegSAM sam = isReadOnly ? RegSAM.Read : RegSAM.AllAccess;
+            RegSAM regsam32 = RegSAM.WOW64_32Key | sam;
 
             // On OS version 5.0 (Windows 2000) the view flag is left out, because that version
             // does not accept it.
             if (Environment.OSVersion.Version.Major == 5 && Environment.OSVersion.Version.Minor == 0)
             {
-                regsam64 = (RegSAM)sam;
+                regsam32 = sam;
             }
 
             // Both opens always run, so either call may yield a handle that has to be closed
             // below.
-            int result = RegOpenKeyEx((uint)root, path, 0, regsam64, ref key64);
-            int result32 = RegOpenKeyEx((uint)root, path, 0, RegSAM.WOW64_64Key | (RegSAM)sam, ref key32);
+            int result32 = RegOpenKeyEx((uint)root, path, 0, regsam32, ref key32);
+            int result64 = RegOpenKeyEx((uint)root, path, 0, RegSAM.WOW64_64Key | sam, ref key64);
 
-            if (result == 0)
+            if (result32 == 0)
             {
-                key = key64;
-                if (key32 != 0)
+                key = key32;
+                if (key64 != 0)
                 {
-                    RegCloseKey(key32);
+                    RegCloseKey(key64);
                 }
                 return true;
             }
             else
             {
-                if (result32 == 0)
+                if (result64 == 0)
                 {
-                    key = key32;
-                    if (key64 != 0)
+                    key = key64;
+                    if (key32 != 0)
                     {
-                        RegCloseKey(key64);
+                        RegCloseKey(key32);
                     }
                     return true;
                 }
@@ -333,12 +333,12 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
 
             uint key32 = 0;
             uint key64 = 0;
-            uint result = 0;
+            uint disposition = 0;
 
-              int result64 = RegCreateKeyEx((uint)root, path, 0, string.Empty, RegOption.NonVolatile, RegSAM.WOW64_32Key | RegSAM.Read | RegSAM.Write, 0, ref key32, ref result);
-            int result32 = RegCreateKeyEx((uint)root, path, 0, string.Empty, RegOption.NonVolatile, RegSAM.WOW64_64Key | RegSAM.Read | RegSAM.Write, 0, ref key64, ref result);
+            int result32 = RegCreateKeyEx((uint)root, path, 0, string.Empty, RegOption.NonVolatile, RegSAM.WOW64_32Key | RegSAM.Read | RegSAM.Write, 0, ref key32, ref disposition);
+            int result64 = RegCreateKeyEx((uint)root, path, 0, string.Empty, RegOption.NonVolatile, RegSAM.WOW64_64Key | RegSAM.Read | RegSAM.Write, 0, ref key64, ref disposition);
 
-            if (result64 == 0)
+            if (result32 == 0)
             {
                 key = key32;
                 if (key64 != 0)
@@ -349,7 +349,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             }
             else
             {
-                if (result32 == 0)
+                if (result64 == 0)
                 {
                     key = key64;
                     return true;
@@ -369,11 +369,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             uint type;
 
             // find out size of data
-            char[] str = null;
             int result = RegQueryValueEx(key, name, 0, out type, null, ref size);
 
             // return if type is not SZ or call not succeeded or no data
-            if (result != 0 || type != 1 || size == 0)
+            if (result != 0 || type != (uint)RegType.REG_SZ || size == 0)
             {
                 return String.Empty;
             }
@@ -386,15 +385,13 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             }
 
             // convert bytes to chars; the size counts the terminating null
-            str = Encoding.Default.GetChars(bytes, 0, (int)size);
-
-            return new string(str).TrimEnd('\0');
+            return Encoding.Default.GetString(bytes, 0, (int)size).TrimEnd('\0');
         }
 
         private static void SetStringValue(uint key, string name, string value)
         {
             byte[] data = Encoding.Default.GetBytes(value + "\0");
-            int result = RegSetValueEx(key, name, 0, (int)RegType.REG_SZ, data, data.Length);
+            RegSetValueEx(key, name, 0, (int)RegType.REG_SZ, data, data.Length);
         }
 
         /// <summary>
@@ -406,7 +403,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
         private static string[] GetSubKeyNames(uint key)
         {
             uint subKeys, subKeyMaxLen, values;
-            uint valueStringLen = 0;
+            uint nameLength = 0;
             long lastWriteTime;
 
             var subKeyNames = new List<string>();
@@ -416,10 +413,10 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             for (uint i = 0; i < subKeys; i++)
             {
                 var sb = new StringBuilder(new string('\0', (int)subKeyMaxLen + 1));
-                // valueStringLen is in/out: buffer capacity going in, name length coming out. It
+                // nameLength is in/out: buffer capacity going in, name length coming out. It
                 // must be reset on every iteration.
-                valueStringLen = (uint)sb.Length;
-                int result = RegEnumKeyEx(key, i, sb, ref valueStringLen, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, out lastWriteTime);
+                nameLength = (uint)sb.Length;
+                int result = RegEnumKeyEx(key, i, sb, ref nameLength, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, out lastWriteTime);
                 if (result != 0)
                 {
                     break;
