@@ -145,7 +145,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
             // Parsing uses the current culture. On failure TryParse sets the result to
             // default(DateTime), which equals DateTime.MinValue.
             DateTime.TryParse(dict[key].ToString(), out tResult);
-            return (object)tResult;
+            return tResult;
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
             {
                 tResult = Int32.MinValue;
             }
-            return (object)tResult;
+            return tResult;
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
             {
                 tResult = Double.MinValue;
             }
-            return (object)tResult;
+            return tResult;
         }
 
         /// <summary>
@@ -207,7 +207,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
             // Only "true" or "false" parse, in any case and with surrounding spaces. "1" or "yes"
             // give false.
             bool.TryParse(dict[key].ToString(), out tResult);
-            return (object)tResult;
+            return tResult;
         }
 
     } //end-class

@@ -61,7 +61,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
         {
             // Fraction is computed in double before scaling, e.g. 50 of 200 gives 25; a zero
             // MsiProgressMax gives NaN or infinity before the int cast.
-            get { return (int)(((double)MsiProgress / (double)MsiProgressMax) * 100); }
+            get { return (int)(((double)MsiProgress / MsiProgressMax) * 100); }
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Melretro.SQLtoolbox.DesktopClient
         }
 
 		/// <summary>
-		/// Handles unhandled exceptions thropwn by the current application domain.
+		/// Handles unhandled exceptions thrown by the current application domain.
 		/// </summary>
 		/// <param name="sender">The source of the event.</param>
 		/// <param name="e">Everything you wanted to know about the unhandled exception.</param>
@@ -90,8 +90,8 @@ namespace Melretro.SQLtoolbox.DesktopClient
                 {
                     return;
                 }
-				ApplicationMessageBox.ShowError( null, Properties.Resources.UnhandledException, exceptionObject as Exception );
-				Log.Fatal( Properties.Resources.UnhandledException, exceptionObject as Exception );
+				ApplicationMessageBox.ShowError( null, Properties.Resources.UnhandledException, ex );
+				Log.Fatal( Properties.Resources.UnhandledException, ex );
 			}
 			else
 			{

@@ -25,10 +25,10 @@ namespace Melretro.SQLtoolbox.DesktopClient
 			windowHandle = (IntPtr) hwnd;
 			// Titles of 256 characters or more come back cut short and will never equal sTitle.
 			System.Text.StringBuilder sbTitle = new System.Text.StringBuilder(256);
-			NativeMethods.GetWindowText((int)windowHandle, sbTitle, sbTitle.Capacity); 
-			String sTitle2 = sbTitle.ToString();
+			NativeMethods.GetWindowText(hwnd, sbTitle, sbTitle.Capacity); 
+			String sWindowTitle = sbTitle.ToString();
 			// The first window whose title equals sTitle exactly is the one brought forward.
-			if (sTitle2 == sTitle)
+			if (sWindowTitle == sTitle)
 			{
 				// Found the wnd, activate it
 				NativeMethods.ShowWindow(windowHandle, SW_RESTORE);

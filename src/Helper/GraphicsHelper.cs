@@ -28,8 +28,8 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
             float nPercentW = 0;
             float nPercentH = 0;
   
-            nPercentW = ((float)Width / (float)sourceWidth);
-            nPercentH = ((float)Height / (float)sourceHeight);
+            nPercentW = ((float)Width / sourceWidth);
+            nPercentH = ((float)Height / sourceHeight);
             // The smaller scale factor wins and the other axis is padded. Example: 400x200 into
             // 100x100 gives factors 0.25 and 0.5, so 0.25 is used, the picture is 100x50 and destY
             // is 25.

@@ -92,10 +92,9 @@ namespace Melretro.SQLtoolbox.DesktopClient.Helper
                 return threadName;
             }
             
-            string format = "{0}->{1}";
             string currentThread = Thread.CurrentThread.Name ?? Thread.CurrentThread.ManagedThreadId.ToString();
 
-            return String.Format(format, currentThread, threadName.Substring(1));
+            return String.Format("{0}->{1}", currentThread, threadName.Substring(1));
         }
     }
 }
