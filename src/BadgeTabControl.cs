@@ -369,19 +369,19 @@ namespace Melretro.SQLtoolbox.DesktopClient
             string badge = string.Format("{0}", (int)tabPage.Tag);
             Font badgeFont = new System.Drawing.Font(this.Font.FontFamily, 8.25f, FontStyle.Bold);
             SizeF badgeSize = g.MeasureString(badge, badgeFont);
-            PointF puu = new Point() - new Size();
+            PointF badgeLocation = new PointF();
             // The badge image sits right after the measured text and 2 pixels above it.
-            puu.X = pf.X + textSize.Width;
-            puu.Y = pf.Y - 2;
+            badgeLocation.X = pf.X + textSize.Width;
+            badgeLocation.Y = pf.Y - 2;
 
             g.DrawString(tabPage.Text, this.Font, bt, pf);
             var badgeImage = Resources.badge;
-            g.DrawImage(badgeImage, puu);
+            g.DrawImage(badgeImage, badgeLocation);
             // The number is offset 4 right and 2 down inside the badge image.
             g.DrawString(badge,
                 badgeFont,
                 Brushes.White,
-                puu.X + 4, puu.Y + 2);
+                badgeLocation.X + 4, badgeLocation.Y + 2);
             badgeImage.Dispose();
             badgeFont.Dispose();
         }

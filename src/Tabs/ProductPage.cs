@@ -323,18 +323,18 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
 
                     if (!string.IsNullOrEmpty(installInfo.ProgressText))
                     {
-                        string temp = installInfo.ProgressText;
-                        if (temp.Length > 30)
+                        string text = installInfo.ProgressText;
+                        if (text.Length > 30)
                         {
-                            temp = temp.Substring(0, 27) + "...";
+                            text = text.Substring(0, 27) + "...";
                         }
                         else
-                            temp = temp.PadRight(30);
+                            text = text.PadRight(30);
                         // Long progress text is cut to 27 chars plus "...", so it is never over 30
                         // chars; short text is padded to 30 so the label width stays steady.
                         // Example: a 40-char message shows its first 27 chars and "...", and
                         // "Copying" becomes "Copying" plus 23 spaces.
-                        progressBar.MyText = temp;
+                        progressBar.MyText = text;
                     }
                     else
                         progressBar.MyText = installInfo.Phase.ToString();

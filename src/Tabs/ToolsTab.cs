@@ -24,7 +24,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
         {
             InitializeComponent();
             app.OnMetadataRefreshed += new EventHandler(SQLtoolbox_OnMetadataRefreshed);
-            app.OnInstallCompleted += new EventHandler<InstallInfo>(SQltoolbox_OnInstallCompleted);
+            app.OnInstallCompleted += new EventHandler<InstallInfo>(SQLtoolbox_OnInstallCompleted);
             app.OnLocalInstalledStateChanged += new EventHandler(SQLtoolbox_OnLocalInstalledStateChanged);
 
             // Order matters: it is the top-to-bottom order used to pick the one group that shows
@@ -44,7 +44,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
             InvokeUpdate(new MethodInvoker(UpdateControls));
         }
 
-        void SQltoolbox_OnInstallCompleted(object sender, InstallInfo e)
+        void SQLtoolbox_OnInstallCompleted(object sender, InstallInfo e)
         {
             InvokeUpdate(new MethodInvoker(UpdateControls));
         }

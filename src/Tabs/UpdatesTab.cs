@@ -19,7 +19,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
         {
             InitializeComponent();
             app.OnMetadataRefreshed += new EventHandler(SQLtoolbox_OnMetadataRefreshed);
-            app.OnInstallCompleted += new EventHandler<InstallInfo>(SQltoolbox_OnInstallCompleted);
+            app.OnInstallCompleted += new EventHandler<InstallInfo>(SQLtoolbox_OnInstallCompleted);
             app.OnLocalInstalledStateChanged += new EventHandler(SQLtoolbox_OnLocalInstalledStateChanged);
         }
 
@@ -28,7 +28,7 @@ namespace Melretro.SQLtoolbox.DesktopClient.Tabs
             InvokeUpdate(new MethodInvoker(UpdateControls));
         }
 
-        void SQltoolbox_OnInstallCompleted(object sender, InstallInfo e)
+        void SQLtoolbox_OnInstallCompleted(object sender, InstallInfo e)
         {
             InvokeUpdate(new MethodInvoker(UpdateControls));
         }
